@@ -16,6 +16,7 @@ namespace Plgn_WordRecognize_Object.Work
         /// <summary>
         /// English is the default; a JSON list replaces this default.
         /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<OcrLanguage> Languages { get; set; } = new List<OcrLanguage>() { OcrLanguage.Eng };
 
         public bool GrayScale { get; set; }

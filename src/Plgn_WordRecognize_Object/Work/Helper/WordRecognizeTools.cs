@@ -76,9 +76,8 @@ static class WordRecognizeTools
     }
 
     /// <summary>
-    /// Tesseract reads imgPath from disk, so this sees the file as stored and not the in-memory
-    /// bitmap from PrepareImage. Any failure, such as a bad tessdata path or language, becomes an
-    /// empty string.
+    /// Tesseract reads imgPath from disk, where PrepareImage has saved the prepared image. Any
+    /// failure, such as a bad tessdata path or language, becomes an empty string.
     /// </summary>
     static string ReadText(Settings settings, string imgPath)
     {
@@ -141,6 +140,7 @@ static class WordRecognizeTools
         // This takes ownership, and the bitmap passed in is disposed on return.
         using var img = bitmap;
         img.RotateFlip(rotateFlipType);
+        img.Save(path);
     }
 
     /// <summary>
@@ -341,9 +341,8 @@ static class WordRecognizeTools
 
     static byte[,] FilterExecuteImage(byte[,] imageArray, int filterSize, FilterType filterType, FilterSort sort)
     {
-        // resArray is the same array as imageArray, so later pixels are filtered using neighbours
-        // that are already filtered.
-        var resArray = imageArray;
+        // resArray is a new array, so every pixel is filtered using unfiltered neighbours.
+        var resArray = new byte[imageArray.GetLength(0), imageArray.GetLength(1)];
         var h = GetImageArrayHeight(imageArray);
         var w = GetImageArrayWidth(imageArray);
         for (var y = 0; y < h; y++)
