@@ -341,10 +341,10 @@ static class WordRecognizeTools
 
     static byte[,] FilterExecuteImage(byte[,] imageArray, int filterSize, FilterType filterType, FilterSort sort)
     {
-        // resArray is a new array, so every pixel is filtered using unfiltered neighbours.
-        var resArray = new byte[imageArray.GetLength(0), imageArray.GetLength(1)];
         var h = GetImageArrayHeight(imageArray);
         var w = GetImageArrayWidth(imageArray);
+        // resArray is a new array, so every pixel is filtered using unfiltered neighbours.
+        var resArray = new byte[h, w];
         for (var y = 0; y < h; y++)
         {
             for (var x = 0; x < w; x++)
