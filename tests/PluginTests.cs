@@ -141,7 +141,7 @@ public class PluginTests : IDisposable
     }
 
     [Fact]
-    public void GrayScaleSavesTheChannelMean()
+    public void GrayScaleSavesTheChannelMean_AlsoOfAnIndexedImage()
     {
         var path = Path.Combine(_folder, "red.png");
         using (var image = new Bitmap(8, 8, PixelFormat.Format24bppRgb))
@@ -150,8 +150,17 @@ public class PluginTests : IDisposable
             image.Save(path, ImageFormat.Png);
         }
         Run("recognize", "path", path, "json_settings", "{\"grayScale\":true}");
-        using var saved = new Bitmap(path);
-        Assert.Equal(Color.FromArgb(85, 85, 85).ToArgb(), saved.GetPixel(4, 4).ToArgb());
+        using (var saved = new Bitmap(path)) Assert.Equal(Color.FromArgb(85, 85, 85).ToArgb(), saved.GetPixel(4, 4).ToArgb());
+
+        using (var image = new Bitmap(8, 8, PixelFormat.Format8bppIndexed))
+        {
+            var palette = image.Palette;
+            palette.Entries[0] = Color.Red;
+            image.Palette = palette;
+            image.Save(path, ImageFormat.Png);
+        }
+        Run("recognize", "path", path, "json_settings", "{\"grayScale\":true}");
+        using (var saved = new Bitmap(path)) Assert.Equal(Color.FromArgb(85, 85, 85).ToArgb(), saved.GetPixel(4, 4).ToArgb());
     }
 
     [Fact]
@@ -174,7 +183,7 @@ public class PluginTests : IDisposable
     }
 
     [Fact]
-    public void MedianGivesTheSameImageWithEachSort()
+    public void MedianGivesTheSameImageWithEachSort_AndGrowsPastASpeck()
     {
         var images = new[] {"Base", "Heap", "Counting", "Quick"}.Select(sort =>
         {
@@ -184,6 +193,20 @@ public class PluginTests : IDisposable
             return Enumerable.Range(0, saved.Width * saved.Height).Select(i => saved.GetPixel(i % saved.Width, i / saved.Width).R).ToArray();
         }).ToList();
         Assert.All(images, image => Assert.Equal(images[0], image));
+
+        // The window grows past a 3×3 speck of noise, whose median is then the white around it.
+        var speck = Path.Combine(_folder, "speck.png");
+        using (var image = new Bitmap(12, 12, PixelFormat.Format24bppRgb))
+        {
+            using (var g = Graphics.FromImage(image)) g.Clear(Color.White);
+            for (var y = 4; y < 7; y++)
+            for (var x = 4; x < 7; x++)
+                image.SetPixel(x, y, Color.Black);
+            image.Save(speck, ImageFormat.Png);
+        }
+        Run("recognize", "path", speck, "json_settings", "{\"filter\":\"Median\",\"filterSize\":7}");
+        using var cleaned = new Bitmap(speck);
+        Assert.Equal(255, cleaned.GetPixel(5, 5).R);
     }
 
     [Fact]

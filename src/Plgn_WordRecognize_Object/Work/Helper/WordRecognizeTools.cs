@@ -102,15 +102,19 @@ static class WordRecognizeTools
     /// </summary>
     static void PrepareImage(Settings settings, string path)
     {
-        var bitmap = new Bitmap(path);
+        // The file's bitmap is disposed on return, also on exceptions and when it is replaced.
+        using var file = new Bitmap(path);
+        var bitmap = file;
         if (settings.GrayScale)
         {
+            // SetPixel cannot write indexed formats, so these are grayed in a 32bpp copy.
+            if ((bitmap.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0) bitmap = new Bitmap(file);
             GrayScale(bitmap);
         }
 
         if (settings.Filter != FilterType.None)
         {
-            // FilteringImage may return a new bitmap. The old one is then not disposed here.
+            // FilteringImage may return a new bitmap.
             bitmap = FilteringImage(bitmap, settings.FilterSize, settings.Filter, settings.FilterSort);
         }
 
@@ -266,7 +270,6 @@ static class WordRecognizeTools
         var w = image.Width;
         var imageArray = new byte[h, w];
 
-        // In the null-return paths below, the bits stay locked and are never unlocked.
         var bmd = image.LockBits(new(0, 0, w, h), System.Drawing.Imaging.ImageLockMode.ReadWrite, image.PixelFormat);
         int pixelSize;
         int width;
@@ -295,12 +298,17 @@ static class WordRecognizeTools
                 width += w % 8 == 0 ? 0 : 1;
                 break;
             default:
+                image.UnlockBits(bmd);
                 return null;
         }
         var wOffset = bmd.Stride - width;
 
         var p = (byte*) bmd.Scan0;
-        if ((IntPtr) p == IntPtr.Zero) return null;
+        if ((IntPtr) p == IntPtr.Zero)
+        {
+            image.UnlockBits(bmd);
+            return null;
+        }
 
         for (var y = 0; y < h; y++)
         {
@@ -451,7 +459,15 @@ static class WordRecognizeTools
 
             if (maxC <= 0 || maxMinusMedian <= 0)
             {
-                return minT;
+                // The window grows while the next size stays within maxFilterSize, and the median
+                // is used once it cannot grow.
+                if ((filterSize + 2) > maxFilterSize)
+                {
+                    return minT;
+                }
+
+                filterSize += 2;
+                continue;
             }
 
             var minusValue = value - max;
@@ -462,14 +478,7 @@ static class WordRecognizeTools
                 return value;
             }
 
-            // The window stops growing once the next size would reach maxFilterSize, and the
-            // median is used then.
-            if ((filterSize + 2) >= maxFilterSize)
-            {
-                return minT;
-            }
-
-            filterSize += 2;
+            return minT;
         }
     }
 
@@ -510,7 +519,7 @@ static class WordRecognizeTools
         var arrayLength = 0;
         var width = GetImageArrayWidth(imageMatrix);
         var height = GetImageArrayHeight(imageMatrix);
-        for (var i = 0; i < (maxSize * maxSize); i++)
+        for (var i = 0; i < index; i++)
         {
             var tmpy = y + viewArray[i];
             var tmpx = x + array[i];
