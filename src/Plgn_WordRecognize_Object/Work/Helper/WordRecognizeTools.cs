@@ -386,49 +386,46 @@ static class WordRecognizeTools
     {
         while (true)
         {
-            // This is the number of cells in the window and not a radius. For example, a size of 3
-            // gives 9.
-            var radius = filterSize * filterSize;
-            var arrayValue = new byte[radius];
+            // For example, a size of 3 gives 9 cells.
+            var cellCount = filterSize * filterSize;
+            var arrayValue = new byte[cellCount];
 
-            var vector = new int[radius];
-            var coordinates = new int[radius];
+            var offsetsX = new int[cellCount];
+            var offsetsY = new int[cellCount];
             var filterRadius = filterSize / 2;
             var index = 0;
 
             for (var i = -filterRadius; i <= filterRadius; i++)
             for (var j = -filterRadius; j <= filterRadius; j++)
             {
-                vector[index] = j;
-                coordinates[index] = i;
+                offsetsX[index] = j;
+                offsetsY[index] = i;
                 index++;
             }
 
-            // min starts low and ends as the largest value, while max starts high and ends as the
-            // smallest. The names are swapped throughout.
-            byte min = 0;
-            byte max = 255;
+            byte max = 0;
+            byte min = 255;
             var arrayLength = 0;
             var value = imageArray[y, x];
 
             var h = GetImageArrayHeight(imageArray);
             var w = GetImageArrayWidth(imageArray);
-            for (var i = 0; i < radius; i++)
+            for (var i = 0; i < cellCount; i++)
             {
-                var tmpy = y + coordinates[i];
-                var tmpx = x + vector[i];
+                var tmpy = y + offsetsY[i];
+                var tmpx = x + offsetsX[i];
 
                 if (tmpx >= 0 && tmpx < w && tmpy >= 0 && tmpy < h)
                 {
                     arrayValue[arrayLength] = imageArray[tmpy, tmpx];
-                    if (arrayValue[arrayLength] > min)
-                    {
-                        min = arrayValue[arrayLength];
-                    }
-
-                    if (arrayValue[arrayLength] < max)
+                    if (arrayValue[arrayLength] > max)
                     {
                         max = arrayValue[arrayLength];
+                    }
+
+                    if (arrayValue[arrayLength] < min)
+                    {
+                        min = arrayValue[arrayLength];
                     }
 
                     ++arrayLength;
@@ -441,7 +438,7 @@ static class WordRecognizeTools
                     arrayValue = SortBase(arrayValue, arrayLength);
                     break;
                 case FilterSort.Counting:
-                    arrayValue = SortCounting(arrayValue, arrayLength, min, max);
+                    arrayValue = SortCounting(arrayValue, arrayLength, max, min);
                     break;
                 case FilterSort.Heap:
                     arrayValue = SortHeap(arrayValue, arrayLength);
@@ -451,55 +448,55 @@ static class WordRecognizeTools
                     break;
             }
 
-            max = arrayValue[0];
-            // minT is the median of the in-bounds samples. Index 0 after sorting is the smallest.
-            var minT = arrayValue[arrayLength / 2];
-            var maxC = minT - max;
-            var maxMinusMedian = min - minT;
+            min = arrayValue[0];
+            // The median of the in-bounds samples. Index 0 after sorting is the smallest.
+            var median = arrayValue[arrayLength / 2];
+            var medianMinusMin = median - min;
+            var maxMinusMedian = max - median;
 
-            if (maxC <= 0 || maxMinusMedian <= 0)
+            if (medianMinusMin <= 0 || maxMinusMedian <= 0)
             {
                 // The window grows while the next size stays within maxFilterSize, and the median
                 // is used once it cannot grow.
                 if ((filterSize + 2) > maxFilterSize)
                 {
-                    return minT;
+                    return median;
                 }
 
                 filterSize += 2;
                 continue;
             }
 
-            var minusValue = value - max;
-            var maxMinusValue = min - value;
+            var valueMinusMin = value - min;
+            var maxMinusValue = max - value;
 
-            if (minusValue > 0 && maxMinusValue > 0)
+            if (valueMinusMin > 0 && maxMinusValue > 0)
             {
                 return value;
             }
 
-            return minT;
+            return median;
         }
     }
 
     static byte FilterByAlphaTrim(byte[,] imageMatrix, int x, int y, int maxSize)
     {
         byte[] arrayValue;
-        int[] array;
-        int[] viewArray;
+        int[] offsetsX;
+        int[] offsetsY;
         // Even sizes allocate one extra row and column. The loops below cover offsets of
         // ±maxSize/2.
         if ((maxSize % 2) != 0)
         {
             arrayValue = new byte[maxSize * maxSize];
-            array = new int[maxSize * maxSize];
-            viewArray = new int[maxSize * maxSize];
+            offsetsX = new int[maxSize * maxSize];
+            offsetsY = new int[maxSize * maxSize];
         }
         else
         {
             arrayValue = new byte[(maxSize + 1) * (maxSize + 1)];
-            array = new int[(maxSize + 1) * (maxSize + 1)];
-            viewArray = new int[(maxSize + 1) * (maxSize + 1)];
+            offsetsX = new int[(maxSize + 1) * (maxSize + 1)];
+            offsetsY = new int[(maxSize + 1) * (maxSize + 1)];
         }
 
         var index = 0;
@@ -507,34 +504,34 @@ static class WordRecognizeTools
         {
             for (var j = -(maxSize / 2); j <= (maxSize / 2); j++)
             {
-                array[index] = j;
-                viewArray[index] = i;
+                offsetsX[index] = j;
+                offsetsY[index] = i;
                 index++;
             }
         }
 
-        byte min = 0;
-        byte max = 255;
+        byte max = 0;
+        byte min = 255;
         var sum = 0;
         var arrayLength = 0;
         var width = GetImageArrayWidth(imageMatrix);
         var height = GetImageArrayHeight(imageMatrix);
         for (var i = 0; i < index; i++)
         {
-            var tmpy = y + viewArray[i];
-            var tmpx = x + array[i];
+            var tmpy = y + offsetsY[i];
+            var tmpx = x + offsetsX[i];
 
             if (tmpx >= 0 && tmpx < width && tmpy >= 0 && tmpy < height)
             {
                 arrayValue[arrayLength] = imageMatrix[tmpy, tmpx];
-                if (arrayValue[arrayLength] > min)
-                {
-                    min = arrayValue[arrayLength];
-                }
-
-                if (arrayValue[arrayLength] < max)
+                if (arrayValue[arrayLength] > max)
                 {
                     max = arrayValue[arrayLength];
+                }
+
+                if (arrayValue[arrayLength] < min)
+                {
+                    min = arrayValue[arrayLength];
                 }
 
                 sum += arrayValue[arrayLength];
@@ -544,8 +541,8 @@ static class WordRecognizeTools
 
         // The largest and smallest samples are dropped before averaging. With a window of 2 or
         // fewer samples this divides by zero or below.
-        sum -= min;
         sum -= max;
+        sum -= min;
         arrayLength -= 2;
         return (byte) (sum / arrayLength);
     }
@@ -594,8 +591,7 @@ static class WordRecognizeTools
     }
 
     /// <summary>
-    /// Parameter order is (max, min). The caller passes its swapped min/max, so the range comes out
-    /// right.
+    /// Parameter order is (max, min), the range that the values lie in.
     /// </summary>
     static byte[] SortCounting(byte[] array, int arrayLength, byte max, byte min)
     {
