@@ -237,13 +237,13 @@ static class WordRecognizeTools
         // nothing.
         if (string.IsNullOrEmpty(searchString)) yield break;
 
-        var minIndex = text.IndexOf(searchString);
-        while (minIndex != -1)
+        var index = text.IndexOf(searchString);
+        while (index != -1)
         {
-            yield return minIndex;
+            yield return index;
             // The search resumes after the whole match, so overlaps are skipped: "aa" in "aaaa"
             // gives 0 and 2. IndexOf with a string argument is culture-sensitive.
-            minIndex = text.IndexOf(searchString, minIndex + searchString.Length);
+            index = text.IndexOf(searchString, index + searchString.Length);
         }
     }
     
@@ -272,36 +272,36 @@ static class WordRecognizeTools
 
         var bmd = image.LockBits(new(0, 0, w, h), System.Drawing.Imaging.ImageLockMode.ReadWrite, image.PixelFormat);
         int pixelSize;
-        int width;
+        int rowBytes;
         switch (image.PixelFormat)
         {
             case System.Drawing.Imaging.PixelFormat.Format32bppRgb:
             case System.Drawing.Imaging.PixelFormat.Format32bppPArgb:
             case System.Drawing.Imaging.PixelFormat.Format32bppArgb:
                 pixelSize = 32;
-                // Width is the number of bytes of pixel data per row. The rest of Stride is
-                // padding, which wOffset skips.
-                width = w * 4;
+                // The rest of Stride after the row's pixel bytes is padding, which wOffset
+                // skips.
+                rowBytes = w * 4;
                 break;
             case System.Drawing.Imaging.PixelFormat.Format24bppRgb:
                 pixelSize = 24;
-                width = w * 3;
+                rowBytes = w * 3;
                 break;
             case System.Drawing.Imaging.PixelFormat.Format8bppIndexed:
                 pixelSize = 8;
-                width = w;
+                rowBytes = w;
                 break;
             case System.Drawing.Imaging.PixelFormat.Format1bppIndexed:
                 pixelSize = 1;
                 // Eight pixels share a byte. For example, w = 10 needs 2 bytes.
-                width = w / 8;
-                width += w % 8 == 0 ? 0 : 1;
+                rowBytes = w / 8;
+                rowBytes += w % 8 == 0 ? 0 : 1;
                 break;
             default:
                 image.UnlockBits(bmd);
                 return null;
         }
-        var wOffset = bmd.Stride - width;
+        var wOffset = bmd.Stride - rowBytes;
 
         var p = (byte*) bmd.Scan0;
         if ((IntPtr) p == IntPtr.Zero)
@@ -555,9 +555,9 @@ static class WordRecognizeTools
         var bmd = bitmap.LockBits(new Rectangle(0, 0, w, h), System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmap.PixelFormat);
         // The format is assumed to be 24bpp, three identical bytes per pixel, which matches the
         // only caller.
-        var width = w * 3;
+        var rowBytes = w * 3;
 
-        var wOffset = bmd.Stride - width;
+        var wOffset = bmd.Stride - rowBytes;
         var p = (byte*) bmd.Scan0;
         if ((IntPtr) p == IntPtr.Zero) return null;
 
@@ -622,7 +622,7 @@ static class WordRecognizeTools
     {
         var heapLength = arrayLength;
 
-        GetMaxHeap(array, arrayLength);
+        BuildMaxHeap(array, arrayLength);
         for (var i = arrayLength - 1; i > 0; i--)
         {
             (array[i], array[0]) = (array[0], array[i]);
@@ -672,7 +672,7 @@ static class WordRecognizeTools
         return j;
     }
 
-    static void GetMaxHeap(byte[] array, int arrayLength)
+    static void BuildMaxHeap(byte[] array, int arrayLength)
     {
         for (var i = arrayLength / 2 - 1; i >= 0; i--)
         {
