@@ -47,7 +47,7 @@ namespace XHEActivity.Plgn.WordRecognizePlugin.TextCategory
         /// The display name joins two resource strings with a colon, so the designer shows the
         /// plugin name before the action name.
         /// </summary>
-        public Recognize() : base()
+        public Recognize()
         {
             DisplayName = Plgn_WordRecognize_Object.Properties.Resources.plugin_display_name+":"+ Plgn_WordRecognize_Object.Properties.Resources.ActivityDisplayName_Recognize;
         }
@@ -58,10 +58,7 @@ namespace XHEActivity.Plgn.WordRecognizePlugin.TextCategory
         /// </summary>
         protected override String Execute(CodeActivityContext context)
         {
-            var Path = context.GetValue(this.Path);
-			var JsonSettings = context.GetValue(this.JsonSettings);
-
-            return Plgn_WordRecognize_Object.Work.Plgn_WordRecognize.recognize(Path, JsonSettings);
+            return Plgn_WordRecognize_Object.Work.Plgn_WordRecognize.recognize(context.GetValue(Path), context.GetValue(JsonSettings));
         }
     }
 
@@ -109,7 +106,7 @@ namespace XHEActivity.Plgn.WordRecognizePlugin.TextCategory
             get; set;
         }
 
-        public RecognizeWithSearchByMask() : base()
+        public RecognizeWithSearchByMask()
         {
             DisplayName = Plgn_WordRecognize_Object.Properties.Resources.plugin_display_name+":"+ Plgn_WordRecognize_Object.Properties.Resources.ActivityDisplayName_RecognizeWithSearchByMask;
         }
@@ -120,11 +117,7 @@ namespace XHEActivity.Plgn.WordRecognizePlugin.TextCategory
         /// </summary>
         protected override String Execute(CodeActivityContext context)
         {
-            var Path = context.GetValue(this.Path);
-			var JsonSettings = context.GetValue(this.JsonSettings);
-			var SearchMask = context.GetValue(this.SearchMask);
-
-            return Plgn_WordRecognize_Object.Work.Plgn_WordRecognize.recognize_with_search_by_mask(Path, JsonSettings, SearchMask);
+            return Plgn_WordRecognize_Object.Work.Plgn_WordRecognize.recognize_with_search_by_mask(context.GetValue(Path), context.GetValue(JsonSettings), context.GetValue(SearchMask));
         }
     }
 
@@ -171,7 +164,7 @@ namespace XHEActivity.Plgn.WordRecognizePlugin.TextCategory
             get; set;
         }
 
-        public RecognizeWithSearchByRegex() : base()
+        public RecognizeWithSearchByRegex()
         {
             DisplayName = Plgn_WordRecognize_Object.Properties.Resources.plugin_display_name+":"+ Plgn_WordRecognize_Object.Properties.Resources.ActivityDisplayName_RecognizeWithSearchByRegex;
         }
@@ -182,11 +175,7 @@ namespace XHEActivity.Plgn.WordRecognizePlugin.TextCategory
         /// </summary>
         protected override String Execute(CodeActivityContext context)
         {
-            var Path = context.GetValue(this.Path);
-			var JsonSettings = context.GetValue(this.JsonSettings);
-			var SearchRegex = context.GetValue(this.SearchRegex);
-
-            return Plgn_WordRecognize_Object.Work.Plgn_WordRecognize.recognize_with_search_by_regex(Path, JsonSettings, SearchRegex);
+            return Plgn_WordRecognize_Object.Work.Plgn_WordRecognize.recognize_with_search_by_regex(context.GetValue(Path), context.GetValue(JsonSettings), context.GetValue(SearchRegex));
         }
     }
 }
