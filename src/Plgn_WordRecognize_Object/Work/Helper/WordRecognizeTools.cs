@@ -304,7 +304,7 @@ static class WordRecognizeTools
         var wOffset = bmd.Stride - rowBytes;
 
         var p = (byte*) bmd.Scan0;
-        if ((IntPtr) p == IntPtr.Zero)
+        if (p == null)
         {
             image.UnlockBits(bmd);
             return null;
@@ -559,7 +559,7 @@ static class WordRecognizeTools
 
         var wOffset = bmd.Stride - rowBytes;
         var p = (byte*) bmd.Scan0;
-        if ((IntPtr) p == IntPtr.Zero) return null;
+        if (p == null) return null;
 
         for (var y = 0; y < h; y++)
         {
