@@ -448,8 +448,7 @@ static class WordRecognizeTools
                     break;
             }
 
-            min = arrayValue[0];
-            // The median of the in-bounds samples. Index 0 after sorting is the smallest.
+            // The median of the in-bounds samples, which the sort has put in ascending order.
             var median = arrayValue[arrayLength / 2];
             var medianMinusMin = median - min;
             var maxMinusMedian = max - median;
